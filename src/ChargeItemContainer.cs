@@ -1,0 +1,110 @@
+using UnityEngine;
+using Assets.Scripts.Util;
+
+public class ChargeItemContainer : MonoBehaviour {
+
+	public GameObject bonusValue;
+	public UISprite valueIcon;
+	public UISprite priceIcon;
+	public UILabel valueLabel;
+	public UILabel bonusLabel;
+	public UILabel priceCashLabel;
+	public UILabel priceInAppLabel;
+
+	private ShopData shopData;
+	private GameObject eventListenerObject;
+	private string listenerFuncName;
+
+	public void SetItem(ShopData shopData, GameObject eventListenerObject, string listenerFuncName)
+	{
+		this.shopData = shopData;
+		this.eventListenerObject = eventListenerObject;
+		this.listenerFuncName = listenerFuncName;
+
+		if ((int)shopData.bonus > 0)
+		{
+			bonusValue.SetActive(true);
+			bonusLabel.text = "(" + FMUtil.FormatComma((int)shopData.value) + " + [FFB900FF]" + FMUtil.FormatComma((int)shopData.bonusValue)  + "[-])";
+		}else
+		{
+			bonusValue.SetActive(false);
+		}
+
+		// Cash purchases hide the coin price and show the store price label instead.
+		if((int)shopData.type == (int)ShopData.ChargeType._InApp)
+		{
+			valueIcon.spriteName = "cash";
+			priceIcon.gameObject.SetActive(false);
+			priceCashLabel.gameObject.SetActive(false);
+			priceInAppLabel.gameObject.SetActive(true);
+			string _itemPrice = "";
+			// Use the localized default price until the store has reported a price for this item
+			// id.
+			if (InAppManager.Instance.itemPrices.Count == 0 || !InAppManager.Instance.itemPrices.ContainsKey(shopData.itemId))
+			{
+
+				_itemPrice = StringDatabase.GetString((string)shopData.localPrice);
+			}else
+			{
+
+				_itemPrice = InAppManager.Instance.itemPrices[shopData.itemId];
+			}
+
+			// Store placeholder, empty or error prices fall back to the localized default price.
+			if (_itemPrice == null || _itemPrice == "0.99 $" || _itemPrice == "" || _itemPrice == string.Empty || _itemPrice == "Error")
+			{
+				priceInAppLabel.text = StringDatabase.GetString((string)shopData.localPrice);
+			}else
+			{
+				priceInAppLabel.text = _itemPrice;
+			}
+
+		}else if(shopData.type == ShopData.ChargeType._Gold)
+		{
+			valueIcon.spriteName = "coin";
+			priceIcon.gameObject.SetActive(true);
+			priceCashLabel.gameObject.SetActive(true);
+			priceInAppLabel.gameObject.SetActive(false);
+			priceCashLabel.text = FMUtil.FormatComma((int)shopData.price); 
+		}
+
+		valueLabel.text =  FMUtil.FormatComma((int)shopData.totalValue); 
+	}
+
+	public void OnClickBuyItem()
+	{
+		// Gold bought with too little cash offers a top-up instead of buying.
+		if (shopData.type == ShopData.ChargeType._Gold && (int)shopData.price > (int)Common.mainUserInfo.cash)
+		{
+			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_NotEnoughCashDesc"), PopupType.MB_OKCancle, this.gameObject, "OnCashCharge");
+			return;
+		}
+
+		string msg = "";
+		if (shopData.type == ShopData.ChargeType._Gold)
+		{
+			msg = string.Format(StringDatabase.GetString("UI_ShopBuyGoldDesc"), FMUtil.FormatComma((int)shopData.totalValue));
+			// Gold purchases run ByuItem only after the player confirms the dialog.
+			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), msg, PopupType.MB_OKCancle, this.gameObject, "ByuItem");
+		}else
+		{
+			// Cash purchases skip confirmation, as the store shows its own.
+			ByuItem();
+		}
+	}
+
+	public void ByuItem()
+	{
+		// Without a listener object or method name the click is ignored.
+		if(eventListenerObject != null && listenerFuncName != "")
+			eventListenerObject.SendMessage(listenerFuncName, shopData, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void OnCashCharge()
+	{
+		// Expects the listener to carry a ChargeShopContainer; switches it to the cash tab using
+		// that container's own listener settings.
+		ChargeShopContainer s = eventListenerObject.GetComponent<ChargeShopContainer>();
+		s.SetShopData(ShopData.ChargeType._Dia, s.eventListenerObject, s.listenerFuncName, s.objDestroy);
+	}
+}
