@@ -1,0 +1,5 @@
+public class ArmData : ItemData
+{
+    public float winBonus;
+    public float loseBonus;
+}

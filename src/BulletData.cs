@@ -1,0 +1,5 @@
+public class BulletData : ItemData
+{
+    public float power;
+    public float decreaseWind;
+}

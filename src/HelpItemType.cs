@@ -1,0 +1,5 @@
+public enum HelpItemType
+{
+    DiableWind,
+    Zoom,
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+
+/// <summary>
+/// The in-game screen's parts the shops use: its loading panel, popup anchor and bullet count.
+/// </summary>
+public class InGameManager : MonoBehaviour
+{
+    public GameObject loadingTopPanel;
+    public GameObject uiPopupCenterPanel;
+    public UILabel bulletRemainCountLabel;
+
+    private void Awake()
+    {
+        Common.InGmaeManager = this;
+    }
+
+    public void RefreshBulletRemainCount()
+    {
+        bulletRemainCountLabel.text = Common.mainUserInfo.bulletCount[Common.mainUserInfo.currentBulletIndex].ToString();
+    }
+}

@@ -1,0 +1,7 @@
+public enum ItemType
+{
+    Rifle,
+    Bullet,
+    Sights,
+    Gear,
+}

@@ -1,0 +1,8 @@
+public enum MainMenuTab
+{
+    Rifle,
+    Bullet,
+    Sights,
+    Gear,
+    HelpItem,
+}

@@ -1,0 +1,5 @@
+public enum PopupType
+{
+    MB_OK,
+    MB_OKCancle,
+}

@@ -1,0 +1,4 @@
+public class ScopeData : ItemData
+{
+    public float zoom;
+}
