@@ -20,19 +20,36 @@ public static class GameHost
     }
 
     /// <summary>
-    /// The first active object at a path of names from a scene root ("UIRoot/MainLobby/GoldLabel").
+    /// The active object at a path of names from a scene root ("UIRoot/MainLobby/GoldLabel"); of
+    /// siblings that share a name, "name#2" is the second.
     /// </summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Split('/');
-        IEnumerable<GameObject> found = Engine.Roots();
-        for (int i = 0; i < parts.Length; i++)
+        GameObject found = null;
+        IEnumerable<GameObject> candidates = Engine.Roots();
+        foreach (string part in path.Split('/'))
         {
-            found = found.Where(g => g.activeInHierarchy && g.name == parts[i]).ToList();
-            if (i < parts.Length - 1)
-                found = found.SelectMany(Children).ToList();
+            found = Named(candidates).FirstOrDefault(named => named.Key == part).Value;
+            if (found == null)
+                return null;
+            candidates = Children(found);
         }
-        return found.FirstOrDefault();
+        return found;
+    }
+
+    /// <summary>
+    /// The active objects by the names a path shows them under.
+    /// </summary>
+    static IEnumerable<KeyValuePair<string, GameObject>> Named(IEnumerable<GameObject> objects)
+    {
+        List<GameObject> active = objects.Where(g => g.activeInHierarchy).ToList();
+        Dictionary<string, int> seen = new Dictionary<string, int>();
+        foreach (GameObject go in active)
+        {
+            seen[go.name] = seen.TryGetValue(go.name, out int count) ? count + 1 : 1;
+            bool shared = active.Count(g => g.name == go.name) > 1;
+            yield return new KeyValuePair<string, GameObject>(shared ? go.name + "#" + seen[go.name] : go.name, go);
+        }
     }
 
     /// <summary>
@@ -53,29 +70,29 @@ public static class GameHost
     public static string Show()
     {
         StringBuilder screen = new StringBuilder();
-        foreach (GameObject root in Engine.Roots())
-            Show(root, "", screen);
+        Show(Engine.Roots(), "", screen);
         return screen.ToString();
     }
 
-    static void Show(GameObject go, string parentPath, StringBuilder screen)
+    static void Show(IEnumerable<GameObject> objects, string parentPath, StringBuilder screen)
     {
-        if (!go.activeInHierarchy)
-            return;
-        string path = parentPath + go.name;
-        screen.Append(path);
-        UILabel label = go.GetComponent<UILabel>();
-        if (label != null)
-            screen.Append("  \"" + label.text + "\"");
-        UISprite sprite = go.GetComponent<UISprite>();
-        if (sprite != null)
-            screen.Append("  [" + sprite.spriteName + "]");
-        UIButton button = go.GetComponent<UIButton>();
-        if (button != null)
-            screen.Append(button.isEnabled ? "  <button>" : "  <button disabled>");
-        screen.AppendLine();
-        foreach (GameObject child in Children(go))
-            Show(child, path + "/", screen);
+        foreach (KeyValuePair<string, GameObject> named in Named(objects))
+        {
+            GameObject go = named.Value;
+            string path = parentPath + named.Key;
+            screen.Append(path);
+            UILabel label = go.GetComponent<UILabel>();
+            if (label != null)
+                screen.Append("  \"" + label.text + "\"");
+            UISprite sprite = go.GetComponent<UISprite>();
+            if (sprite != null)
+                screen.Append("  [" + sprite.spriteName + "]");
+            UIButton button = go.GetComponent<UIButton>();
+            if (button != null)
+                screen.Append(button.isEnabled ? "  <button>" : "  <button disabled>");
+            screen.AppendLine();
+            Show(Children(go), path + "/", screen);
+        }
     }
 
     static IEnumerable<GameObject> Children(GameObject go)

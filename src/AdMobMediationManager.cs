@@ -5,7 +5,7 @@ using GoogleMobileAds.Api;
 /// </summary>
 public class AdMobMediationManager : Singleton<AdMobMediationManager>
 {
-    private const string BannerAdUnitId = "ca-app-pub-3940256099942544/6300978111";
+    private const string BannerAdUnitId = "lobby_banner";
 
     public BannerView bannerView;
 
