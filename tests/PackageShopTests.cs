@@ -1,5 +1,3 @@
-using System;
-using System.Linq;
 using Assets.Scripts.Util;
 using UnityEngine;
 using Xunit;
@@ -9,19 +7,10 @@ public class PackageShopTests
 {
     const string Item = Packages + "/ScrollView/ItemGrid/PackageItemContainer(Clone)";
 
-    /// <summary>
-    /// The lobby's next start, with its random roll under (or over) the show probability.
-    /// </summary>
-    static void NextLobby(bool lowRoll)
-    {
-        UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(seed => new System.Random(seed).Next(1, 100) <= 30 == lowRoll));
-        Lobby(keepSave: true);
-    }
-
     [Fact]
     public void LobbyOpensItAfterTheFirstRunAndAPaidPackageIsGranted()
     {
-        UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(seed => new System.Random(seed).Next(1, 100) <= 30));
+        Roll(true);
         Lobby();
         Assert.False(Shown(Packages));
         NextLobby(true);

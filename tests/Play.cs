@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -49,6 +50,19 @@ static class Play
         if (Shown("UIRoot/DailyReward"))
             GameHost.Tap("UIRoot/DailyReward/CloseButton");
     }
+
+    /// <summary>
+    /// The lobby's next start on the same device, with its random roll under (or over) the
+    /// package shop's show probability.
+    /// </summary>
+    public static void NextLobby(bool lowRoll)
+    {
+        Roll(lowRoll);
+        Lobby(keepSave: true);
+    }
+
+    public static void Roll(bool low) =>
+        UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(seed => new System.Random(seed).Next(1, 100) <= 30 == low));
 
     public static bool Shown(string path) => GameHost.Find(path) != null;
 
