@@ -27,6 +27,11 @@ public class PackageShopTests
         Assert.Equal("Sniper Package", Text(Item + "#1/NameLabel"));
         Assert.False(Shown(Item + "#3"));
         Assert.False(Shown("UIRoot/LoadingTopPanel"));
+
+        Tap(Item + "#2/BuyButton");
+        Answer();
+        Assert.True(User.isNoAd);
+        Assert.False(AdMobMediationManager.Instance.bannerView.IsShown);
     }
 
     [Fact]

@@ -44,6 +44,5 @@ public class SmallPartsTests
         Assert.Equal("ShootBullet", JsonMapper.ToObject<JsonPacketBase>(json).header);
         Packet_ShootBullet shot = JsonMapper.ToObject<Packet_ShootBullet>(json);
         Assert.Equal(("1.5", "-2", "3.25", "5"), (shot.rotX, shot.rotY, shot.hitX, shot.hitZ));
-
     }
 }
