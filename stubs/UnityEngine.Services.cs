@@ -86,8 +86,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
 
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
-
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
     }
 
@@ -160,7 +158,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
         public AudioClip lastOneShot { get; private set; }
 
@@ -269,8 +266,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
-
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
 
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) ? int.Parse(v) : defaultValue;
@@ -282,12 +277,6 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) => SetString(key, value.ToString());
-
-        public static void DeleteKey(string key)
-        {
-            Values.Remove(key);
-            Save();
-        }
 
         public static void Save()
         {
