@@ -396,7 +396,6 @@ public class EquipmentViewContainer : MonoBehaviour
 						
 						buyItemGold = 0;
 						buyItemCash = rifle.dia;
-						rifleBuyButton.isEnabled = true;
 					}
 					else
 					{
@@ -406,8 +405,6 @@ public class EquipmentViewContainer : MonoBehaviour
 
 						buyItemGold = rifle.gold;
 						buyItemCash = 0;
-
-						rifleBuyButton.isEnabled = true;
 					}
 				}
 			}
@@ -595,6 +592,7 @@ public class EquipmentViewContainer : MonoBehaviour
 		else
 		{
 			defaultBuyButton.gameObject.SetActive(true);
+			defaultBuyButton.isEnabled = true;
 			defaultUseButton.gameObject.SetActive(false);
 
 			if(itemData.isPackageItem == true)
@@ -607,8 +605,6 @@ public class EquipmentViewContainer : MonoBehaviour
 			{
 				defaultBuyButton.transform.Find("PackageLabel").gameObject.SetActive(false);
 
-				// Below the level requirement the button is disabled here. The price branch then
-				// sets isEnabled back to true, so the final state comes from the price branch.
 				if(itemData.limitLevel > Common.mainUserInfo.level)
 				{
 					defaultBuyButton.transform.Find("LimitedLabel").gameObject.SetActive(true);
@@ -629,8 +625,6 @@ public class EquipmentViewContainer : MonoBehaviour
 					
 					buyItemGold = 0;
 					buyItemCash = itemData.dia;
-
-					defaultBuyButton.isEnabled = true;
 				}
 				else
 				{
@@ -640,8 +634,6 @@ public class EquipmentViewContainer : MonoBehaviour
 
 					buyItemGold = itemData.gold;
 					buyItemCash = 0;
-
-					defaultBuyButton.isEnabled = true;
 				}
 			}
 		}

@@ -38,6 +38,8 @@ public class MainLobbyController : MonoBehaviour
     {
         goldLabel.text = FMUtil.FormatComma(Common.mainUserInfo.gold);
         cashLabel.text = FMUtil.FormatComma(Common.mainUserInfo.cash);
+        if (equipmentViewContainer != null)
+            equipmentViewContainer.UpdateUserCoin();
     }
 
     /// <summary>

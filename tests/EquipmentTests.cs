@@ -62,11 +62,14 @@ public class EquipmentTests
         Open("Rifle", "Premium");
         Assert.Equal("2,3", Icons());
         Assert.Equal("LV.5", Text(Main + "/RifleBuyButton/LimitedLabel"));
+        Assert.False(Enabled(Main + "/RifleBuyButton"));
         Assert.Equal("cash", Sprite(Main + "/RifleBuyButton/ItemValueLabel/Icon"));
         Tap(Main + "/SubTabs/Owned");
         Assert.Equal("0", Icons());
         Tap(View + "/MainTabs/Gear");
         Assert.Equal("0,1", Icons());
+        Tap(Grid + "/1");
+        Assert.False(Enabled(Main + "/DefaultBuyButton"));
     }
 
     [Fact]
@@ -75,18 +78,23 @@ public class EquipmentTests
         Lobby();
         User.gold = 100;
         User.cash = 10;
+        User.level = 5;
         Open();
         Tap(Grid + "/1");
         Tap(Main + "/RifleBuyButton");
         Assert.Equal("You don't have enough gold. Go to the shop?", Answer());
-        Assert.True(Shown("UIRoot/CenterPopupAttachUI/ChargeShopContainer(Clone)/_Gold/SelectedBG"));
-        Tap("UIRoot/CenterPopupAttachUI/ChargeShopContainer(Clone)/CloseButton");
+        Assert.True(Shown(Shop + "/_Gold/SelectedBG"));
+        Tap(Shop + "/ScrollView/ItemGrid/ChargeItemContainer(Clone)#1/BuyButton");
+        Answer();
+        Answer();
+        Tap(Shop + "/CloseButton");
+        Assert.Equal(("5,100", "0"), (Text(View + "/UserGoldLabel"), Text(View + "/UserCashLabel")));
 
         Tap(Main + "/SubTabs/Premium");
         Tap(Main + "/RifleBuyButton");
         Assert.Equal("You don't have enough cash. Go to the shop?", Answer());
         Assert.True(Shown("UIRoot/CenterPopupAttachUI/ChargeShopContainer(Clone)/_Dia/SelectedBG"));
-        Assert.Equal((100, 10), (User.gold, User.cash));
+        Assert.Equal((5100, 0), (User.gold, User.cash));
     }
 
     [Fact]
