@@ -20,8 +20,8 @@ public class CrossMainBannerController : MonoBehaviour
     // Use this for initialization
     private void Awake()
     {
-        // The data is nulled on wake, so OnClickBanner reads a null reference.
-        crossMainBannerData = null;
+        // Starts with empty data; OnClickBanner opens its store URL.
+        crossMainBannerData = new CrossMainBannerData();
     }
 
     public IEnumerator UpdateCrossMainBannerRandom()

@@ -1314,6 +1314,7 @@ public class EquipmentViewContainer : MonoBehaviour
 
 		// prefName must parse to HelpItemType. Only the wind and zoom items show a remaining
 		// count.
+		HelpItemRemainCountLabel.gameObject.SetActive(true);
 		switch(EnumUtil<HelpItemType>.Parse(helpItemContainer.helpItemData.prefName))
 		{
 			case HelpItemType.DiableWind:
@@ -1323,7 +1324,7 @@ public class EquipmentViewContainer : MonoBehaviour
 				HelpItemRemainCountLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.zoomItemCount);
 				break;
 			default:
-				// Hidden here and never re-shown in this method.
+				// Hidden here; shown again above when a wind or zoom item is selected.
 				HelpItemRemainCountLabel.gameObject.SetActive(false);
 				break;
 		}
