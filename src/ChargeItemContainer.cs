@@ -84,16 +84,16 @@ public class ChargeItemContainer : MonoBehaviour {
 		if (shopData.type == ShopData.ChargeType._Gold)
 		{
 			msg = string.Format(StringDatabase.GetString("UI_ShopBuyGoldDesc"), FMUtil.FormatComma((int)shopData.totalValue));
-			// Gold purchases run ByuItem only after the player confirms the dialog.
-			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), msg, PopupType.MB_OKCancle, this.gameObject, "ByuItem");
+			// Gold purchases run BuyItem only after the player confirms the dialog.
+			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), msg, PopupType.MB_OKCancle, this.gameObject, "BuyItem");
 		}else
 		{
 			// Cash purchases skip confirmation, as the store shows its own.
-			ByuItem();
+			BuyItem();
 		}
 	}
 
-	public void ByuItem()
+	public void BuyItem()
 	{
 		// Without a listener object or method name the click is ignored.
 		if(eventListenerObject != null && listenerFuncName != "")

@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 public static class Common
 {
     public static UserInfo mainUserInfo;
-    public static InGameManager InGmaeManager;
+    public static InGameManager InGameManager;
 
     public static bool isGDPRCountry = true;
     public static string userCountryCode = "";

@@ -18,16 +18,16 @@ public class DecreaseCountLabel : MonoBehaviour
     public IEnumerator StartCounter(int startValue, float playTime, GameObject endEventListener = null,
         string endFunction = "")
     {
-        var currnetTime = 0.0f;
+        var currentTime = 0.0f;
         var currentValue = 0;
 
-        while (currnetTime < playTime)
+        while (currentTime < playTime)
         {
             // Truncating toward zero makes the label reach 0 only at the end: 1000 over 2 seconds
             // shows 500 after 1 second.
-            currentValue = (int) Mathf.Lerp(startValue, 0, currnetTime / playTime);
+            currentValue = (int) Mathf.Lerp(startValue, 0, currentTime / playTime);
             countLabel.text = currentValue.ToString("#,0");
-            currnetTime += Time.deltaTime;
+            currentTime += Time.deltaTime;
 
             yield return null;
         }

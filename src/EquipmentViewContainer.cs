@@ -909,7 +909,7 @@ public class EquipmentViewContainer : MonoBehaviour
 		// scene.
 		if(null != GameObject.Find("InGameControllerContainer") && currentMainTab == MainMenuTab.Bullet)
 		{
-			Common.InGmaeManager.RefreshBulletRemainCount();
+			Common.InGameManager.RefreshBulletRemainCount();
 		}
 
 		ResetMenu();
@@ -957,7 +957,7 @@ public class EquipmentViewContainer : MonoBehaviour
 			}
 			else
 			{
-				GameObject packageShopContainer =  Instantiate(Common.ResourceLoad("Prefabs/UI/PackageShopContainer", FileType.prefab, true), Vector3.zero, Quaternion.identity, Common.InGmaeManager.uiPopupCenterPanel.transform) as GameObject;
+				GameObject packageShopContainer =  Instantiate(Common.ResourceLoad("Prefabs/UI/PackageShopContainer", FileType.prefab, true), Vector3.zero, Quaternion.identity, Common.InGameManager.uiPopupCenterPanel.transform) as GameObject;
 				packageShopContainer.transform.localScale = new Vector3(0.89f, 0.89f, 1);
 				packageShopContainer.transform.localPosition = new Vector3(0, 30, 0);
 				packageShopContainer.GetComponent<PackageShopContainer>().PackageShopInitialize(true, true);
@@ -1117,7 +1117,7 @@ public class EquipmentViewContainer : MonoBehaviour
 		// once.
 		if(GameServices.IsInitialized())
 		{
-			SetLoding();
+			SetLoading();
 			CloudSaveManager.Instance.CloudSave(gameObject, "EndCloudSave", true);
 		}
 		else
@@ -1398,7 +1398,7 @@ public class EquipmentViewContainer : MonoBehaviour
 	/// Outside the lobby this toggles the loading panel rather than setting it. It must be called
 	/// in pairs, before the save and in EndCloudSave, to end hidden.
 	/// </summary>
-	public void SetLoding()
+	public void SetLoading()
 	{
 		if(MainLobbyController._instance != null)
 		{
@@ -1406,13 +1406,13 @@ public class EquipmentViewContainer : MonoBehaviour
 		}
 		else
 		{
-			if(Common.InGmaeManager.loadingTopPanel.activeInHierarchy)
+			if(Common.InGameManager.loadingTopPanel.activeInHierarchy)
 			{
-				Common.InGmaeManager.loadingTopPanel.SetActive(false);
+				Common.InGameManager.loadingTopPanel.SetActive(false);
 			}
 			else
 			{
-				Common.InGmaeManager.loadingTopPanel.SetActive(true);
+				Common.InGameManager.loadingTopPanel.SetActive(true);
 			}
 		}
 	}
@@ -1422,7 +1422,7 @@ public class EquipmentViewContainer : MonoBehaviour
 	/// </summary>
 	public void EndCloudSave(string endCloudSaveResultDesc)
 	{
-		SetLoding();
+		SetLoading();
 		PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_BuyItemCompleteDesc") + " \n" + endCloudSaveResultDesc, PopupType.MB_OK, null, 
 		                             "OnConfirm", "OnCancel", "");
 	}

@@ -11,7 +11,7 @@ public class InGameManager : MonoBehaviour
 
     private void Awake()
     {
-        Common.InGmaeManager = this;
+        Common.InGameManager = this;
     }
 
     public void RefreshBulletRemainCount()

@@ -292,13 +292,13 @@ public class IntroLoading : MonoBehaviour
 
     public void ShowSplash()
     {
-        if (!PlayNextMoive())
+        if (!PlayNextMovie())
         {
             StartCoroutine(StartLoading());
         }
     }
 
-    bool PlayNextMoive()
+    bool PlayNextMovie()
     {
         if (playMovies.Count <= nowPlayMoiveIndex)
         {

@@ -231,7 +231,7 @@ public class PackageShopContainer : MonoBehaviour
             MainLobbyController._instance.loadingTopPanel.SetActive(true);
         }
         else {
-            Common.InGmaeManager.loadingTopPanel.SetActive(true);
+            Common.InGameManager.loadingTopPanel.SetActive(true);
         }
 
         InAppManager.Instance.StartPurchasePackage(purchasePackageData, SuccessPurchase, FailPurchase, CancelPurchase);
@@ -260,7 +260,7 @@ public class PackageShopContainer : MonoBehaviour
                 MainLobbyController._instance.loadingTopPanel.SetActive(false);
             }
             else {
-                Common.InGmaeManager.loadingTopPanel.SetActive(false);
+                Common.InGameManager.loadingTopPanel.SetActive(false);
             }
 
             PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_BuyDialogSuccess"), PopupType.MB_OK);
@@ -276,7 +276,7 @@ public class PackageShopContainer : MonoBehaviour
             MainLobbyController._instance.loadingTopPanel.SetActive(false);
         }
         else {
-            Common.InGmaeManager.loadingTopPanel.SetActive(false);
+            Common.InGameManager.loadingTopPanel.SetActive(false);
         }
 
         PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_PurchaseFail"), PopupType.MB_OK);
@@ -291,7 +291,7 @@ public class PackageShopContainer : MonoBehaviour
             MainLobbyController._instance.loadingTopPanel.SetActive(false);
         }
         else {
-            Common.InGmaeManager.loadingTopPanel.SetActive(false);
+            Common.InGameManager.loadingTopPanel.SetActive(false);
         }
 
         PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_PurchaseCancel"), PopupType.MB_OK);
@@ -312,7 +312,7 @@ public class PackageShopContainer : MonoBehaviour
             MainLobbyController._instance.loadingTopPanel.SetActive(false);
         }
         else {
-            Common.InGmaeManager.loadingTopPanel.SetActive(false);
+            Common.InGameManager.loadingTopPanel.SetActive(false);
         }
 
         PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_BuyDialogSuccess") + " \n" + endCloudSaveResultDesc, PopupType.MB_OK);
