@@ -918,7 +918,7 @@ public class EquipmentViewContainer : MonoBehaviour
 	public void OnBuyItem()
 	{
 		//멀티 아이템 구매 못하도록!!
-		if( 3 <= (int)GameManager.Instance.gamePlayMode && (int)GameManager.Instance.gamePlayMode <= 7 )
+		if( GamePlayMode.Multi1 <= GameManager.Instance.gamePlayMode && GameManager.Instance.gamePlayMode <= GamePlayMode.Multi5 )
 		{
 			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_MultiplayingItemCanNotBuyDesc"), PopupType.MB_OK, null, 					    
 			                             "OnConfirm", "OnCancel", "");
