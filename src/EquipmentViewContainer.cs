@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Assets.Scripts.Util;
-using CodeStage.AntiCheat.ObscuredTypes;
 using EasyMobile;
 
 public class EquipmentViewContainer : MonoBehaviour
@@ -1207,9 +1206,7 @@ public class EquipmentViewContainer : MonoBehaviour
 	/// </summary>
 	public void OnAutoRepair()
 	{
-		ObscuredBool isAutoReaper = Common.mainUserInfo.isAutoRepair;
-
-		if(isAutoReaper == true)
+		if(Common.mainUserInfo.isAutoRepair == true)
 		{
 			Common.mainUserInfo.isAutoRepair = false;
 			autoRepairCheckBoxUp.SetActive(false);

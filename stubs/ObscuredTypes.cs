@@ -1,7 +1,7 @@
-// Stand-in for Anti-Cheat Toolkit (CodeStage.AntiCheat.ObscuredTypes): ObscuredString and ObscuredBool.
+// Stand-in for Anti-Cheat Toolkit (CodeStage.AntiCheat.ObscuredTypes): ObscuredString.
 namespace CodeStage.AntiCheat.ObscuredTypes
 {
-    // No encryption: the value is kept plain; the types only convert to and from their plain type.
+    // No encryption: the value is kept plain; the type only converts to and from string.
     public struct ObscuredString
     {
         private string value;
@@ -19,26 +19,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         public override string ToString()
         {
             return value;
-        }
-    }
-
-    public struct ObscuredBool
-    {
-        private bool value;
-
-        public static implicit operator ObscuredBool(bool value)
-        {
-            return new ObscuredBool { value = value };
-        }
-
-        public static implicit operator bool(ObscuredBool obscured)
-        {
-            return obscured.value;
-        }
-
-        public override string ToString()
-        {
-            return value.ToString();
         }
     }
 }
