@@ -21,17 +21,17 @@ public class ChargeItemContainer : MonoBehaviour {
 		this.eventListenerObject = eventListenerObject;
 		this.listenerFuncName = listenerFuncName;
 
-		if ((int)shopData.bonus > 0)
+		if (shopData.bonus > 0)
 		{
 			bonusValue.SetActive(true);
-			bonusLabel.text = "(" + FMUtil.FormatComma((int)shopData.value) + " + [FFB900FF]" + FMUtil.FormatComma((int)shopData.bonusValue)  + "[-])";
+			bonusLabel.text = "(" + FMUtil.FormatComma(shopData.value) + " + [FFB900FF]" + FMUtil.FormatComma(shopData.bonusValue)  + "[-])";
 		}else
 		{
 			bonusValue.SetActive(false);
 		}
 
 		// Cash purchases hide the coin price and show the store price label instead.
-		if((int)shopData.type == (int)ShopData.ChargeType._InApp)
+		if(shopData.type == ShopData.ChargeType._InApp)
 		{
 			valueIcon.spriteName = "cash";
 			priceIcon.gameObject.SetActive(false);
@@ -43,7 +43,7 @@ public class ChargeItemContainer : MonoBehaviour {
 			if (InAppManager.Instance.itemPrices.Count == 0 || !InAppManager.Instance.itemPrices.ContainsKey(shopData.itemId))
 			{
 
-				_itemPrice = StringDatabase.GetString((string)shopData.localPrice);
+				_itemPrice = StringDatabase.GetString(shopData.localPrice);
 			}else
 			{
 
@@ -53,7 +53,7 @@ public class ChargeItemContainer : MonoBehaviour {
 			// Store placeholder, empty or error prices fall back to the localized default price.
 			if (_itemPrice == null || _itemPrice == "0.99 $" || _itemPrice == "" || _itemPrice == string.Empty || _itemPrice == "Error")
 			{
-				priceInAppLabel.text = StringDatabase.GetString((string)shopData.localPrice);
+				priceInAppLabel.text = StringDatabase.GetString(shopData.localPrice);
 			}else
 			{
 				priceInAppLabel.text = _itemPrice;
@@ -65,16 +65,16 @@ public class ChargeItemContainer : MonoBehaviour {
 			priceIcon.gameObject.SetActive(true);
 			priceCashLabel.gameObject.SetActive(true);
 			priceInAppLabel.gameObject.SetActive(false);
-			priceCashLabel.text = FMUtil.FormatComma((int)shopData.price); 
+			priceCashLabel.text = FMUtil.FormatComma(shopData.price); 
 		}
 
-		valueLabel.text =  FMUtil.FormatComma((int)shopData.totalValue); 
+		valueLabel.text =  FMUtil.FormatComma(shopData.totalValue); 
 	}
 
 	public void OnClickBuyItem()
 	{
 		// Gold bought with too little cash offers a top-up instead of buying.
-		if (shopData.type == ShopData.ChargeType._Gold && (int)shopData.price > (int)Common.mainUserInfo.cash)
+		if (shopData.type == ShopData.ChargeType._Gold && shopData.price > Common.mainUserInfo.cash)
 		{
 			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_NotEnoughCashDesc"), PopupType.MB_OKCancle, this.gameObject, "OnCashCharge");
 			return;
@@ -83,7 +83,7 @@ public class ChargeItemContainer : MonoBehaviour {
 		string msg = "";
 		if (shopData.type == ShopData.ChargeType._Gold)
 		{
-			msg = string.Format(StringDatabase.GetString("UI_ShopBuyGoldDesc"), FMUtil.FormatComma((int)shopData.totalValue));
+			msg = string.Format(StringDatabase.GetString("UI_ShopBuyGoldDesc"), FMUtil.FormatComma(shopData.totalValue));
 			// Gold purchases run BuyItem only after the player confirms the dialog.
 			PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), msg, PopupType.MB_OKCancle, this.gameObject, "BuyItem");
 		}else

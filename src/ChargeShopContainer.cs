@@ -84,8 +84,8 @@ public class ChargeShopContainer : MonoBehaviour
         mainButtons[(int) chargeType].transform.Find("SelectedBG").gameObject.SetActive(true);
         mainButtons[(int) chargeType].transform.Find("UnSelectedBG").gameObject.SetActive(false);
 
-        goldLabel.text = FMUtil.FormatComma((int) Common.mainUserInfo.gold);
-        cashLabel.text = FMUtil.FormatComma((int) Common.mainUserInfo.cash);
+        goldLabel.text = FMUtil.FormatComma(Common.mainUserInfo.gold);
+        cashLabel.text = FMUtil.FormatComma(Common.mainUserInfo.cash);
         SetItems();
     }
 
@@ -293,9 +293,8 @@ public class ChargeShopContainer : MonoBehaviour
 
     public void UpdateUserCoin()
     {
-        // The casts to int truncate balances for display.
-        cashLabel.text = FMUtil.FormatComma((int) Common.mainUserInfo.cash);
-        goldLabel.text = FMUtil.FormatComma((int) Common.mainUserInfo.gold);
+        cashLabel.text = FMUtil.FormatComma(Common.mainUserInfo.cash);
+        goldLabel.text = FMUtil.FormatComma(Common.mainUserInfo.gold);
     }
 
     public void OnClickPurchaseInfoButton()

@@ -259,13 +259,13 @@ public class EquipmentViewContainer : MonoBehaviour
 			itemBigName.text = StringDatabase.GetString("RIFLE_" + rifle.index);
 			
 			// The "+#%" format multiplies by 100, so a power of 0.15 shows as "+15%".
-			if((float)rifle.power > 0)
+			if(rifle.power > 0)
 			{
 				abilityPowerMark.SetActive(true);
 				abilityPowerMark.transform.Find("Value").GetComponent<UILabel>().text = rifle.power.ToString("+#%");
 			}
 	
-			if((float)rifle.reloadSpeed > 0)
+			if(rifle.reloadSpeed > 0)
 			{
 				abilityreloadSpeedMark.SetActive(true);
 				abilityreloadSpeedMark.transform.Find("Value").GetComponent<UILabel>().text = rifle.reloadSpeed.ToString("+#%");
@@ -316,7 +316,7 @@ public class EquipmentViewContainer : MonoBehaviour
 				repairButton.transform.Find("DurabilityLabel").GetComponent<UILabel>().text = Common.mainUserInfo.riffleDurability[rifle.index].ToString() + "%";
 				// Tints the durability text from black at 0% to green at 100%. For example, 50
 				// gives the colour halfway between them.
-				repairButton.transform.Find("DurabilityLabel").GetComponent<UILabel>().color = Color.Lerp(Color.black, Color.green, (int)Common.mainUserInfo.riffleDurability[rifle.index] / 100f);
+				repairButton.transform.Find("DurabilityLabel").GetComponent<UILabel>().color = Color.Lerp(Color.black, Color.green, Common.mainUserInfo.riffleDurability[rifle.index] / 100f);
 				repairButton.transform.Find("Value").gameObject.SetActive(true);
 				repairButton.transform.Find("FreeValue").gameObject.SetActive(false);
 				repairButton.transform.Find("Value").GetComponent<UILabel>().text = "0";
@@ -342,11 +342,11 @@ public class EquipmentViewContainer : MonoBehaviour
 				}
 				else if(Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)] < 100 && rifleRepairBuyType == BuyType.Dia)
 				{
-					rifleRepairPrice = repairRifleData.GetRepairPriceDia((int)Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)]);
+					rifleRepairPrice = repairRifleData.GetRepairPriceDia(Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)]);
 				}
 				else if(Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)] < 100 && rifleRepairBuyType == BuyType.Gold)
 				{
-					rifleRepairPrice = repairRifleData.GetRepairPriceGold((int)Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)]);
+					rifleRepairPrice = repairRifleData.GetRepairPriceGold(Common.mainUserInfo.riffleDurability[int.Parse(nowSelectedItem.name)]);
 				}
 				else
 				{
@@ -447,23 +447,23 @@ public class EquipmentViewContainer : MonoBehaviour
 
 			// The diff compares the equipped rifle with the one being viewed: current minus
 			// candidate.
-			RifleData currRifle = GameDataBase.GetInstance().GetRifleData((int)Common.mainUserInfo.currentRiffleIndex);
+			RifleData currRifle = GameDataBase.GetInstance().GetRifleData(Common.mainUserInfo.currentRiffleIndex);
 
-			ResetDiffDataValue(abilityPowerMark, (float)currRifle.power - (float)rifle.power);
-			ResetDiffDataValue(abilityreloadSpeedMark, (float)currRifle.reloadSpeed - (float)rifle.reloadSpeed);	
+			ResetDiffDataValue(abilityPowerMark, currRifle.power - rifle.power);
+			ResetDiffDataValue(abilityreloadSpeedMark, currRifle.reloadSpeed - rifle.reloadSpeed);	
 		}
 		else if(currentMainTab == MainMenuTab.Bullet)
 		{
 			SoundManager.Instance.PlaySFX("std_use_bullet");
 
 			BulletData bullet = (BulletData)nowItemIconContainer.itemData;
-			BulletData currBullet = GameDataBase.GetInstance().GetBulletData((int)Common.mainUserInfo.currentBulletIndex);
+			BulletData currBullet = GameDataBase.GetInstance().GetBulletData(Common.mainUserInfo.currentBulletIndex);
 
 			itemBigName.text = StringDatabase.GetString("BULLET_" + bullet.index);
 
 			// Bullets count as owned when their count is above 0. Only power and wind decrease
 			// apply to bullets, so the other stats are passed as 0 and their marks stay hidden.
-			SetModelViewInfoWithOutRifle(ItemType.Bullet, bullet, (Common.mainUserInfo.bulletCount[bullet.index] > 0), (Common.mainUserInfo.currentBulletIndex == bullet.index), (float)bullet.power, 0, (float)bullet.decreaseWind, 0, 0, 0, (float)currBullet.power, 0, (float)currBullet.decreaseWind, 0, 0, 0);
+			SetModelViewInfoWithOutRifle(ItemType.Bullet, bullet, (Common.mainUserInfo.bulletCount[bullet.index] > 0), (Common.mainUserInfo.currentBulletIndex == bullet.index), bullet.power, 0, bullet.decreaseWind, 0, 0, 0, currBullet.power, 0, currBullet.decreaseWind, 0, 0, 0);
 
 			bulletRemainCountLabel.gameObject.SetActive(true);
 
@@ -486,22 +486,22 @@ public class EquipmentViewContainer : MonoBehaviour
 			SoundManager.Instance.PlaySFX("std_use_scope");
 
 			ScopeData scope = (ScopeData)nowItemIconContainer.itemData;
-			ScopeData currScope = GameDataBase.GetInstance().GetScopeData((int)Common.mainUserInfo.currentScopeIndex);
+			ScopeData currScope = GameDataBase.GetInstance().GetScopeData(Common.mainUserInfo.currentScopeIndex);
 
 			itemBigName.text = StringDatabase.GetString("SIGHTS_" + scope.index);
 
-			SetModelViewInfoWithOutRifle(ItemType.Sights, scope, Common.mainUserInfo.scope[scope.index], (Common.mainUserInfo.currentScopeIndex == scope.index), 0, 0, 0, (float)scope.zoom, 0, 0, 0, 0, 0, (float)currScope.zoom, 0, 0);
+			SetModelViewInfoWithOutRifle(ItemType.Sights, scope, Common.mainUserInfo.scope[scope.index], (Common.mainUserInfo.currentScopeIndex == scope.index), 0, 0, 0, scope.zoom, 0, 0, 0, 0, 0, currScope.zoom, 0, 0);
 		}
 		else if(currentMainTab == MainMenuTab.Gear)
 		{
 			SoundManager.Instance.PlaySFX("std_use_arm");
 
 			ArmData arm = (ArmData)nowItemIconContainer.itemData;
-			ArmData currArm = GameDataBase.GetInstance().GetArmData((int)Common.mainUserInfo.currentArmIndex);
+			ArmData currArm = GameDataBase.GetInstance().GetArmData(Common.mainUserInfo.currentArmIndex);
 
 			itemBigName.text = StringDatabase.GetString("GEAR_" + arm.index);
 
-			SetModelViewInfoWithOutRifle(ItemType.Gear, arm, Common.mainUserInfo.arm[arm.index], (Common.mainUserInfo.currentArmIndex == arm.index), 0, 0, 0, 0, (float)arm.winBonus, (float)arm.loseBonus, 0, 0, 0, 0, (float)currArm.winBonus, (float)currArm.loseBonus);
+			SetModelViewInfoWithOutRifle(ItemType.Gear, arm, Common.mainUserInfo.arm[arm.index], (Common.mainUserInfo.currentArmIndex == arm.index), 0, 0, 0, 0, arm.winBonus, arm.loseBonus, 0, 0, 0, 0, currArm.winBonus, currArm.loseBonus);
 		}
 	}
 
@@ -1095,7 +1095,7 @@ public class EquipmentViewContainer : MonoBehaviour
 
 		if(currentMainTab == MainMenuTab.HelpItem)
 		{
-			Common.mainUserInfo.BuyItem(currentMainTab, (int)nowSelectedItem.GetComponent<HelpItemContainer>().helpItemData.index);
+			Common.mainUserInfo.BuyItem(currentMainTab, nowSelectedItem.GetComponent<HelpItemContainer>().helpItemData.index);
 			MainLobbyController._instance.UpdateUserInfo();
 			
 			OnSelectedHelpItem(nowSelectedItem);
@@ -1231,8 +1231,8 @@ public class EquipmentViewContainer : MonoBehaviour
 		//close버튼이 없으면 코인표시를 하지 않는다.
 		if(closeButton.activeInHierarchy)
 		{
-			userCashLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.cash);
-			userGoldLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.gold);
+			userCashLabel.text = FMUtil.FormatComma(Common.mainUserInfo.cash);
+			userGoldLabel.text = FMUtil.FormatComma(Common.mainUserInfo.gold);
 		}
 	}	
 
@@ -1315,10 +1315,10 @@ public class EquipmentViewContainer : MonoBehaviour
 		switch(EnumUtil<HelpItemType>.Parse(helpItemContainer.helpItemData.prefName))
 		{
 			case HelpItemType.DiableWind:
-				HelpItemRemainCountLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.noWindItemCount);
+				HelpItemRemainCountLabel.text = FMUtil.FormatComma(Common.mainUserInfo.noWindItemCount);
 				break;
 			case HelpItemType.Zoom:
-				HelpItemRemainCountLabel.text = FMUtil.FormatComma((int)Common.mainUserInfo.zoomItemCount);
+				HelpItemRemainCountLabel.text = FMUtil.FormatComma(Common.mainUserInfo.zoomItemCount);
 				break;
 			default:
 				// Hidden here; shown again above when a wind or zoom item is selected.

@@ -1,5 +1,4 @@
 using Assets.Scripts.Util;
-using CodeStage.AntiCheat.ObscuredTypes;
 using LitJson;
 using System.Collections;
 using System.Diagnostics;
@@ -60,7 +59,7 @@ public class IntroLoading : MonoBehaviour
 
 #if !UNITY_EDITOR
 		// Java API 18~19 버전은 해상도가 16:9 원본보다 높을 경우 GC 시스템에서 문제가 있어서 강제로 16:9로 고정
-        if ((float)Screen.height / (float)Screen.width > (16.0f / 9.0f))
+        if ((float)Screen.height / Screen.width > (16.0f / 9.0f))
         {
             Screen.SetResolution(Screen.height / 16 * 9, Screen.height, true);
         }
@@ -235,7 +234,7 @@ public class IntroLoading : MonoBehaviour
         
         yield return new WaitForSeconds(0.5f);
 
-        Common.mainUserInfo.countryCode = (ObscuredString)Common.userCountryCode;
+        Common.mainUserInfo.countryCode = Common.userCountryCode;
 
         loadingLabelDesc.text = LocalStringDatabase.GetString("Intro_Loading7");
         for (int i = 0; i < 5; ++i)

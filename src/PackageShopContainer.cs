@@ -59,7 +59,7 @@ public class PackageShopContainer : MonoBehaviour
         int buyCount = 0;
         for (int i = 0; i < GameDataBase.GetInstance().packageDatase.Count; i++)
         {
-            if (Common.mainUserInfo.package[(int)GameDataBase.GetInstance().packageDatase[i].index])
+            if (Common.mainUserInfo.package[GameDataBase.GetInstance().packageDatase[i].index])
             {
                 buyCount++;
             }
@@ -139,7 +139,7 @@ public class PackageShopContainer : MonoBehaviour
         for (int i = 0; i < GameDataBase.GetInstance().packageDatase.Count; i++)
         {
             // Only packages flagged isShow and not yet owned are listed.
-            if (GameDataBase.GetInstance().packageDatase[i].isShow && Common.mainUserInfo.package[(int)GameDataBase.GetInstance().packageDatase[i].index] == false)
+            if (GameDataBase.GetInstance().packageDatase[i].isShow && Common.mainUserInfo.package[GameDataBase.GetInstance().packageDatase[i].index] == false)
             {
                 GameObject item = Common.ResourceLoad("Prefabs/UI/PackageItemContainer", FileType.prefab, true) as GameObject;
 
@@ -212,7 +212,7 @@ public class PackageShopContainer : MonoBehaviour
 
         // An already-owned package is not charged again. The list is rebuilt so the stale entry
         // disappears.
-        if (Common.mainUserInfo.package[(int)purchasePackageData.index])
+        if (Common.mainUserInfo.package[purchasePackageData.index])
         {
             SetPackageShop();
             PopupDialogController.Create(StringDatabase.GetString("UI_DialogTitleMessage"), StringDatabase.GetString("UI_ReBuyPackageDesc"), PopupType.MB_OK);
@@ -241,7 +241,7 @@ public class PackageShopContainer : MonoBehaviour
     {
         // Needs a detail entry for itemId and a non-null purchasePackageData. Both are read before
         // anything is cleared.
-        FacebookManager.Instance.LogPurchase("BuyPackage", purchasePackageData.itemId, (float)InAppManager.Instance.itemDetailDatase[purchasePackageData.itemId].itemPrice, InAppManager.Instance.itemDetailDatase[purchasePackageData.itemId].itemCurrency);
+        FacebookManager.Instance.LogPurchase("BuyPackage", purchasePackageData.itemId, InAppManager.Instance.itemDetailDatase[purchasePackageData.itemId].itemPrice, InAppManager.Instance.itemDetailDatase[purchasePackageData.itemId].itemCurrency);
      
         // Items are granted before the cloud save starts so the saved data includes them. The
         // loading panel stays on until EndCloudSave hides it.
@@ -321,7 +321,7 @@ public class PackageShopContainer : MonoBehaviour
     public void PurchasePackageCompleteAddItem()
     {
         // Marked owned first, so the package drops out of later lists and the rebuy check.
-        Common.mainUserInfo.package[(int)purchasePackageData.index] = true;
+        Common.mainUserInfo.package[purchasePackageData.index] = true;
 
         if (purchasePackageData.isNoAd)
         {
