@@ -51,7 +51,7 @@ public class ChargeItemContainer : MonoBehaviour {
 			}
 
 			// Store placeholder, empty or error prices fall back to the localized default price.
-			if (_itemPrice == null || _itemPrice == "0.99 $" || _itemPrice == "" || _itemPrice == string.Empty || _itemPrice == "Error")
+			if (_itemPrice == null || _itemPrice == "0.99 $" || _itemPrice == "" || _itemPrice == "Error")
 			{
 				priceInAppLabel.text = StringDatabase.GetString(shopData.localPrice);
 			}else

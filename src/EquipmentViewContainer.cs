@@ -241,12 +241,12 @@ public class EquipmentViewContainer : MonoBehaviour
 		nowSelectedItem = selectedItem;
 		ItemIconContainer nowItemIconContainer = selectedItem.GetComponent<ItemIconContainer>();
 
-		abilityPowerMark.gameObject.SetActive(false);
-		abilityreloadSpeedMark.gameObject.SetActive(false);
-		abilitySubWindMark.gameObject.SetActive(false);
-		abilityZoomInMark.gameObject.SetActive(false);
-		abilityWinBonusMark.gameObject.SetActive(false);
-		abilityLoseBonusMark.gameObject.SetActive(false);
+		abilityPowerMark.SetActive(false);
+		abilityreloadSpeedMark.SetActive(false);
+		abilitySubWindMark.SetActive(false);
+		abilityZoomInMark.SetActive(false);
+		abilityWinBonusMark.SetActive(false);
+		abilityLoseBonusMark.SetActive(false);
 		abilityBG.SetActive(false);
 		bulletRemainCountLabel.gameObject.SetActive(false);
 
@@ -311,7 +311,7 @@ public class EquipmentViewContainer : MonoBehaviour
 
 				autoRepairButton.isEnabled = true;
 				// With auto-repair on, manual repair is turned off.
-				repairButton.isEnabled = Common.mainUserInfo.isAutoRepair == false ? true : false;
+				repairButton.isEnabled = !Common.mainUserInfo.isAutoRepair;
 
 				repairButton.transform.Find("DurabilityLabel").GetComponent<UILabel>().text = Common.mainUserInfo.riffleDurability[rifle.index].ToString() + "%";
 				// Tints the durability text from black at 0% to green at 100%. For example, 50
@@ -439,7 +439,7 @@ public class EquipmentViewContainer : MonoBehaviour
 			// The prefab is loaded first, then cloned under the view point with its local
 			// transform reset. This keeps the preview aligned with the animated view point.
 			nowModelInView = Common.ResourceLoad("Prefabs/Rifle/" + rifle.prefName, FileType.prefab, true) as GameObject;		
-			nowModelInView = Instantiate(nowModelInView, rifleViewModelPoint) as GameObject;
+			nowModelInView = Instantiate(nowModelInView, rifleViewModelPoint);
 			nowModelInView.transform.localRotation = Quaternion.identity;
 			nowModelInView.transform.localPosition = Vector3.zero;
 			nowModelInView.transform.localScale = Vector3.one;
@@ -695,7 +695,7 @@ public class EquipmentViewContainer : MonoBehaviour
 		}	
 
 		nowModelInView = Common.ResourceLoad(path, FileType.prefab, true) as GameObject;		
-		nowModelInView = Instantiate(nowModelInView, parentPoint) as GameObject;
+		nowModelInView = Instantiate(nowModelInView, parentPoint);
 		nowModelInView.transform.localRotation = Quaternion.identity;
 		nowModelInView.transform.localPosition = Vector3.zero;
 		nowModelInView.transform.localScale = Vector3.one;
@@ -711,7 +711,7 @@ public class EquipmentViewContainer : MonoBehaviour
 		// The wind arrow on bullet prefabs is hidden in the shop preview.
 		if(itemType == ItemType.Bullet)
 		{
-			nowModelInView.transform.Find("BulletResourcePoint").gameObject.transform.Find("windArrow").gameObject.SetActive(false);
+			nowModelInView.transform.Find("BulletResourcePoint").Find("windArrow").gameObject.SetActive(false);
 		}
 	}
 
@@ -783,14 +783,14 @@ public class EquipmentViewContainer : MonoBehaviour
 			foreach (KeyValuePair<int, RifleData> rifle in rifleDatase) {
 				if(rifle.Value.isPackageItem == false)
 				{
-					InsertSubTabIcon(rifle.Value, (Common.mainUserInfo.currentRiffleIndex == rifle.Key), (Common.mainUserInfo.riffleDurability[rifle.Key] == -1) ? false : true);
+					InsertSubTabIcon(rifle.Value, (Common.mainUserInfo.currentRiffleIndex == rifle.Key), Common.mainUserInfo.riffleDurability[rifle.Key] != -1);
 				}
 			}
 
 			foreach (KeyValuePair<int, RifleData> rifle in rifleDatase) {
 				if(rifle.Value.isPackageItem == true)
 				{
-					InsertSubTabIcon(rifle.Value, (Common.mainUserInfo.currentRiffleIndex == rifle.Key), (Common.mainUserInfo.riffleDurability[rifle.Key] == -1) ? false : true);
+					InsertSubTabIcon(rifle.Value, (Common.mainUserInfo.currentRiffleIndex == rifle.Key), Common.mainUserInfo.riffleDurability[rifle.Key] != -1);
 				}
 			}
 		}
@@ -801,14 +801,14 @@ public class EquipmentViewContainer : MonoBehaviour
 			foreach (KeyValuePair<int, BulletData> bullet in bulletDatase) {
 				if(bullet.Value.isPackageItem == false)
 				{
-					InsertSubTabIcon(bullet.Value, (Common.mainUserInfo.currentBulletIndex == bullet.Key), (Common.mainUserInfo.bulletCount[bullet.Key] > 0) ? true : false);
+					InsertSubTabIcon(bullet.Value, (Common.mainUserInfo.currentBulletIndex == bullet.Key), Common.mainUserInfo.bulletCount[bullet.Key] > 0);
 				}
 			}
 
 			foreach (KeyValuePair<int, BulletData> bullet in bulletDatase) {
 				if(bullet.Value.isPackageItem == true)
 				{
-					InsertSubTabIcon(bullet.Value, (Common.mainUserInfo.currentBulletIndex == bullet.Key), (Common.mainUserInfo.bulletCount[bullet.Key] > 0) ? true : false);
+					InsertSubTabIcon(bullet.Value, (Common.mainUserInfo.currentBulletIndex == bullet.Key), Common.mainUserInfo.bulletCount[bullet.Key] > 0);
 				}
 			}
 		}

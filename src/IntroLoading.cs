@@ -109,7 +109,7 @@ public class IntroLoading : MonoBehaviour
 
     public void OnCheckGDPR()
     {
-        if(Prefs.GetBoolean(Assets.Scripts.Util.PrefsKeys.is_GDPR_EU_Country, true))
+        if(Prefs.GetBoolean(PrefsKeys.is_GDPR_EU_Country, true))
         {
             StartCoroutine(gdprController.Initialize(OnAgreeGDPR, true));
         }
@@ -170,7 +170,7 @@ public class IntroLoading : MonoBehaviour
         if (string.IsNullOrEmpty(HTTPRequest.error))
         {
             var responseArray = JsonMapper.ToObject(HTTPRequest.text);
-            if (Assets.Scripts.Util.FMUtil.JsonDataContainsKey(responseArray, "notilistcnt") && (int)responseArray["notilistcnt"] > 0)
+            if (FMUtil.JsonDataContainsKey(responseArray, "notilistcnt") && (int)responseArray["notilistcnt"] > 0)
             {
                 for (var i = 0; i < responseArray["notilist"].Count; i++)
                 {
@@ -337,10 +337,10 @@ public class IntroLoading : MonoBehaviour
     private void OnConfirmApplicationQuit()
     {
 
-        System.Diagnostics.ProcessThreadCollection currentThreads = Process.GetCurrentProcess().Threads;
+        ProcessThreadCollection currentThreads = Process.GetCurrentProcess().Threads;
         if (currentThreads != null)
         {
-            foreach (System.Diagnostics.ProcessThread thread in currentThreads)
+            foreach (ProcessThread thread in currentThreads)
             {
                 if (thread != null)
                     thread.Dispose();

@@ -39,8 +39,6 @@ public class PackageShopContainer : MonoBehaviour
 
 		string nowDate = DateTime.Now.Year.ToString () + DateTime.Now.Month.ToString () + DateTime.Now.Day.ToString ();
 
-		string date_write = Prefs.GetString (PrefsKeys.PackageTodayNoShow, "Show");
-
 		// OnTodayNoShow writes today's date under this key, so a matching value hides the
 		// automatic popup for the rest of the day.
 		if (Prefs.GetString (PrefsKeys.PackageTodayNoShow, "Show") == nowDate && isDirect == false) {
@@ -92,7 +90,7 @@ public class PackageShopContainer : MonoBehaviour
             index = 1;
         }
 
-        IsViewPackage = index != 0 ? true : false;
+        IsViewPackage = index != 0;
 
         // A copy the lobby doesn't reference always shows when not opened from the shop, whatever
         // the roll.
@@ -201,8 +199,6 @@ public class PackageShopContainer : MonoBehaviour
     /// </summary>
     public void OnPurchase(PackageData packageData)
     {
-        purchasePackageData = null;
-
         purchasePackageData = packageData;
 
         if (purchasePackageData == null)
